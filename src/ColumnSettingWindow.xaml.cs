@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 using WPF.JoshSmith.ServiceProviders.UI;
 using PositionMonitor.Views;
 using I4Framework;
+using Define = I4Framework.Define;
 
 namespace PositionMonitor
 {

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using CommonServiceLocator;
 using PositionMonitor.Views;
 using Puzzle.Predefine;
-using Puzzle.Predefine.Attributes;
 using Prism.Mvvm;
 using Puzzle.Predefine.Domains.Services.Order;
 using Puzzle.Predefine.Domains.Services.Quote;

@@ -4,7 +4,6 @@ using Prism.Mvvm;
 using Puzzle.Predefine.Domains.Services.Order;
 using Puzzle.Predefine.Enum;
 using Puzzle.Predefine.Utilities;
-using Puzzle.TCore.API.Defines;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -29,7 +29,6 @@ using PositionMonitor.DataModels;
 using PositionMonitor.Converter;
 using TCoreAPI;
 using Predefine.Utilities;
-using Puzzle.Predefine.Domains;
 using System.Windows.Threading;
 using Puzzle.Predefine.Domains.Services.Order;
 using Puzzle.Predefine.Enum;
