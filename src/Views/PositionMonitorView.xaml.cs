@@ -71,6 +71,10 @@ namespace PositionMonitor.Views
         public PositionMonitorView()
         {
             InitializeComponent();
+            // Each column-0 header carries the row it is declared on, which the Column Setting
+            // dialog sends back as the order, before RestoreColumnSetting moves any of them.
+            foreach (Border header in ColumnGrid.Children)
+                header.Tag = Grid.GetRow(header);
             viewModel = this.DataContext as PositionMonitorViewModel;
             viewModel.view = this;
             viewModel.ColumnGridSelectIndex = -1;
