@@ -95,7 +95,6 @@ namespace PositionMonitor
                             IsFirstColumn = true;
                         }
                         int Count = UDataGrid.Columns.Count;
-                        Style rightStyle = I4Framework.Func.GetResource("RightAlignedCellStyle", null) as Style;
                         Style centerStyle = I4Framework.Func.GetResource("CenterAlignedCellStyle", null) as Style;
                         Style leftStyle = I4Framework.Func.GetResource("LeftAlignedCellStyle", null) as Style;
 
@@ -149,7 +148,8 @@ namespace PositionMonitor
                                 }
 
                                 // Styles are compared by reference with the shared resources, so a
-                                // copied or derived style matches none of them.
+                                // copied or derived style matches none of them and counts as Right,
+                                // the default alignment everywhere else.
                                 if (diplayColumn.CellStyle == leftStyle)
                                 {
                                     list_column_alignment.Add(0);                    //Tag记录不要乱，0：Left，1：Center，2：Right
@@ -158,7 +158,7 @@ namespace PositionMonitor
                                 {
                                     list_column_alignment.Add(1);
                                 }
-                                else if (diplayColumn.CellStyle == rightStyle)
+                                else
                                 {
                                     list_column_alignment.Add(2);
                                 }
