@@ -411,7 +411,7 @@ namespace PositionMonitor.ViewModels
                 else
                 {
                     string sPosName = I4Framework.Func.GetResource("PositionMonitor.TotalPos", "Position").ToString();
-                    string sDayName = I4Framework.Func.GetResource("PositionMonitor.TodayPos", "Position").ToString();
+                    string sDayName = I4Framework.Func.GetResource("PositionMonitor.TodayPos", "Day").ToString();
 
                     lstMonth.Add(sPosName);
                     lstMonth.Add(sDayName);
