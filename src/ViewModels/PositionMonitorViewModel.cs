@@ -48,6 +48,8 @@ namespace PositionMonitor.ViewModels
             try
             {
                 PositionMonitorModule.OrderService.OnAccountUpdate -= OnAccountUpdate;
+                PositionMonitorModule.QuoteService.OnSetTopic -= QuoteService_OnSetTopic;
+                I4Framework.Func.UnRegisterMessage(this, "PositionMonitor_SymbolCollect");
             }
             catch (Exception ex)
             {
