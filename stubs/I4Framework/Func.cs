@@ -17,6 +17,7 @@ namespace I4Framework
     public static class Func
     {
         private static readonly Dictionary<string, List<object>> receivers = new Dictionary<string, List<object>>();
+        private static readonly object propertiesLock = new object();
         private static Dictionary<string, string> properties;
 
         /// <summary>
@@ -77,7 +78,7 @@ namespace I4Framework
 
         public static object GetAppCommonProperty(string key, object defaultValue)
         {
-            lock (receivers)
+            lock (propertiesLock)
             {
                 return Properties.ContainsKey(key) ? Properties[key] : defaultValue;
             }
@@ -85,7 +86,7 @@ namespace I4Framework
 
         public static void SetAppCommonProperty(string key, object value, bool unused, object sender)
         {
-            lock (receivers)
+            lock (propertiesLock)
             {
                 Properties[key] = value?.ToString();
                 File.WriteAllText(PropertyFile, JsonConvert.SerializeObject(Properties, Formatting.Indented));
