@@ -661,8 +661,23 @@ namespace PositionMonitor.ViewModels
                                 greeks.YdOrgPnLString = DecimalToDisplay(greeks.YdOrgPnL);
                                 greeks.YdOrgTheoPnL += monthGreeks.Value.YdOrgTheoPnL;
                                 greeks.YdOrgTheoPnLString = DecimalToDisplay(greeks.YdOrgTheoPnL);
-                                greeks.D_YdOrgLongOI += monthGreeks.Value.D_YdOrgLongOI;
-                                greeks.D_YdOrgShortOI += monthGreeks.Value.D_YdOrgShortOI;
+                                if (greeks.D_YdOrgLongOI != int.MinValue && monthGreeks.Value.D_YdOrgLongOI != int.MinValue)
+                                {
+                                    greeks.D_YdOrgLongOI += monthGreeks.Value.D_YdOrgLongOI;
+                                }
+                                else if (monthGreeks.Value.D_YdOrgLongOI != int.MinValue)
+                                {
+                                    greeks.D_YdOrgLongOI = monthGreeks.Value.D_YdOrgLongOI;
+                                }
+
+                                if (greeks.D_YdOrgShortOI != int.MinValue && monthGreeks.Value.D_YdOrgShortOI != int.MinValue)
+                                {
+                                    greeks.D_YdOrgShortOI += monthGreeks.Value.D_YdOrgShortOI;
+                                }
+                                else if (monthGreeks.Value.D_YdOrgShortOI != int.MinValue)
+                                {
+                                    greeks.D_YdOrgShortOI = monthGreeks.Value.D_YdOrgShortOI;
+                                }
                             }
                         }
                     }
