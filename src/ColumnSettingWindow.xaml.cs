@@ -88,9 +88,7 @@ namespace PositionMonitor
                     if (UDataGrid != null)
                     {
                         bool IsFirstColumn = false;  //如果第一列是空白，需要去处理索引问题
-                        // Here p must be a PositionMonitorView, otherwise pmParent is null and
-                        // this comparison throws into the catch.
-                        if (UDataGrid == pmParent.RowDataGrid)
+                        if (pmParent != null && UDataGrid == pmParent.RowDataGrid)
                         {
                             IsFirstColumn = true;
                         }
@@ -195,7 +193,7 @@ namespace PositionMonitor
                             Viewbox bor = UGid.Children.Cast<Border>().First(e => Grid.GetRow(e) == i && Grid.GetColumn(e) == 1).Child as Viewbox;
                             // Bold and alignment come from column 1: its Border holds a Viewbox
                             // whose TextBlock carries the weight, and the Viewbox's own
-                            // HorizontalAlignment gives the alignment.
+                            // HorizontalAlignment gives the alignment (Stretch counts as Right).
                             if ((bor.Child as TextBlock).FontWeight.ToOpenTypeWeight() < 700)
                             {
                                 list_column_bold.Add(false);
@@ -213,21 +211,20 @@ namespace PositionMonitor
                             {
                                 list_column_alignment.Add(1);
                             }
-                            else if (bor.HorizontalAlignment == HorizontalAlignment.Right)
+                            else
                             {
                                 list_column_alignment.Add(2);
                             }
                         }
                     }
                 }
-
-                // Menu and list are built on Loaded, once the lists above are complete.
-                this.Loaded += ColumnSettingWindow_Loaded;
             }
             catch (Exception e)
             {
                 Func.SystemLogger(Define.LogStatus.ERROR, this, e.Message + Environment.NewLine + e.StackTrace);
             }
+            // Menu and list are built on Loaded, from what the lists above collected.
+            this.Loaded += ColumnSettingWindow_Loaded;
         }
 
         /// <summary>
