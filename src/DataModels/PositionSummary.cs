@@ -35,10 +35,11 @@ namespace PositionMonitor.DataModels
 
       /// <summary>
       /// The chained constructor runs first, so the fields copied from poss are already set when
-      /// the title and visibility flag are assigned.
+      /// the level, title and visibility flag are assigned.
       /// </summary>
       public PositionSummary(Position poss, int level, string title) : this(poss)
       {
+         iLevel = level;
          IsVisibility = false;
          Title = title;
       }
@@ -1168,7 +1169,7 @@ namespace PositionMonitor.DataModels
       }
 
       /// <summary>
-      /// This is true only when this row is the first entry in its parent's Children list. A row
+      /// This is true only when this row is the last entry in its parent's Children list. A row
       /// with no parent always gets false.
       /// </summary>
       public bool bIsLastChild
@@ -1177,7 +1178,7 @@ namespace PositionMonitor.DataModels
          {
             if (Parent != null)
             {
-               if (Parent.Children.FirstOrDefault() != this)      // 如果某個父屬性的子屬性集合中的第一個子屬性不是Me
+               if (Parent.Children.LastOrDefault() != this)      // 如果某個父屬性的子屬性集合中的最後一個子屬性不是Me
                {
                   return false;
                }
