@@ -1528,13 +1528,15 @@ namespace PositionMonitor.Views
                     }
 
                     // Visibility is applied by row position: entry n hides ColumnGrid row n when
-                    // it is "0". This method never sets a row's height back to 22, so rows hidden
-                    // earlier stay hidden.
+                    // it is "0" and gives it back its 22-unit height otherwise; the title row (0)
+                    // is left to ShowMonth.
                     for (int n = 0; n < nRowCnt; n++)//#0:,#1:col_name:中文,#2:col_name:英文
                     {
                         RowDefinition row = ColumnGrid.RowDefinitions.ElementAt(n);
                         if (temp_visible.Count > n && temp_visible[n] == "0")
                             row.Height = new GridLength(0);
+                        else if (n > 0)
+                            row.Height = new GridLength(22);
                     }
                 }
             }
@@ -1568,11 +1570,15 @@ namespace PositionMonitor.Views
                     }
                 }
 
+                // Rows the default shows get back their 22-unit height; the title row (0) is left
+                // to ShowMonth.
                 for (int n = 0; n < nRowCnt; n++)//#0:,#1:col_name:中文,#2:col_name:英文
                 {
                     RowDefinition row = ColumnGrid.RowDefinitions.ElementAt(n);
                     if (temp_visible.Count > n && temp_visible[n] == "0")
                         row.Height = new GridLength(0);
+                    else if (n > 0)
+                        row.Height = new GridLength(22);
                 }
 
                 // The same padded list is reused for RowDataGrid, but there is no leading-entry
