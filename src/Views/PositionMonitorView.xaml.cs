@@ -506,8 +506,11 @@ namespace PositionMonitor.Views
                         ColumnGrid.Visibility = Visibility.Hidden;
                         viewModel.GridType = 2;
                         // Each switch applies the saved settings again before showing the grid, so
-                        // changes made in the other layout take effect.
+                        // changes made in the other layout take effect. As on load, reordering
+                        // columns during restore does not save the settings back.
+                        RowDataGrid.ColumnDisplayIndexChanged -= RowGrid_ColumnDisplayIndexChanged;
                         RestoreRowColumnSetting();
+                        RowDataGrid.ColumnDisplayIndexChanged += RowGrid_ColumnDisplayIndexChanged;
                         RowGrid.Visibility = Visibility.Visible;
                     }
                     else
