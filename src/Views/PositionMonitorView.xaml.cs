@@ -1333,10 +1333,8 @@ namespace PositionMonitor.Views
 
                     if (list_visible.Count < RowDataGrid.Columns.Count)
                     {
-                        // The padding count is based on ayVisible.Length, which still includes the
-                        // entry removed above. The list can therefore end up one item short of the
-                        // column count, and a column with no entry keeps its current visibility.
-                        for (int nItr = 1; nItr <= RowDataGrid.Columns.Count - ayVisible.Length; nItr++)
+                        // Padded to the column count, so a column with no saved entry is hidden.
+                        for (int nItr = 1; nItr <= RowDataGrid.Columns.Count - (ayVisible.Length - 1); nItr++)
                         {
                             list_visible.Add("0");
                         }
