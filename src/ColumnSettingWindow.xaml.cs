@@ -42,7 +42,7 @@ namespace PositionMonitor
         /// The constructor sets at most one of these two; every handler tries the DataGrid first.
         /// </summary>
         private DataGrid UDataGrid;
-        private Grid UGid;
+        private Grid UGrid;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -80,7 +80,7 @@ namespace PositionMonitor
                 }
                 else
                 {
-                    UGid = datagrid as Grid;
+                    UGrid = datagrid as Grid;
                 }
 
                 if (p != null)
@@ -109,21 +109,21 @@ namespace PositionMonitor
                             }
                             // Walks display positions, so the list follows the order the user
                             // sees, not the Columns order.
-                            DataGridTextColumn diplayColumn = UDataGrid.ColumnFromDisplayIndex(i) as DataGridTextColumn;
-                            if (diplayColumn != null && diplayColumn.Header != null)
+                            DataGridTextColumn displayColumn = UDataGrid.ColumnFromDisplayIndex(i) as DataGridTextColumn;
+                            if (displayColumn != null && displayColumn.Header != null)
                             {
-                                string name = diplayColumn.Header.ToString();
+                                string name = displayColumn.Header.ToString();
                                 // Columns without a text header get no entry, so there can be
                                 // fewer entries than columns.
                                 if (string.IsNullOrEmpty(name))
                                     continue;
                                 // Position in the Columns collection, stored as both index and
                                 // tag; it differs from i once columns have been reordered.
-                                int index = UDataGrid.Columns.IndexOf(diplayColumn);
+                                int index = UDataGrid.Columns.IndexOf(displayColumn);
                                 // ReloadColumns reads the six lists together by position, so each
                                 // kept entry has to add to all six.
                                 list_column_order.Add(name);
-                                if (diplayColumn.Visibility == Visibility.Visible)
+                                if (displayColumn.Visibility == Visibility.Visible)
                                 {
                                     list_column.Add(true);
                                 }
@@ -136,7 +136,7 @@ namespace PositionMonitor
 
                                 // 700 is the OpenType weight of Bold; SemiBold (600) counts as not
                                 // bold.
-                                if (diplayColumn.FontWeight.ToOpenTypeWeight() < 700)  //认为小于700就是不加粗的
+                                if (displayColumn.FontWeight.ToOpenTypeWeight() < 700)  //认为小于700就是不加粗的
                                 {
                                     list_column_bold.Add(false);
                                 }
@@ -148,11 +148,11 @@ namespace PositionMonitor
                                 // Styles are compared by reference with the shared resources, so a
                                 // copied or derived style matches none of them and counts as Right,
                                 // the default alignment everywhere else.
-                                if (diplayColumn.CellStyle == leftStyle)
+                                if (displayColumn.CellStyle == leftStyle)
                                 {
                                     list_column_alignment.Add(0);                    //Tag记录不要乱，0：Left，1：Center，2：Right
                                 }
-                                else if (diplayColumn.CellStyle == centerStyle)
+                                else if (displayColumn.CellStyle == centerStyle)
                                 {
                                     list_column_alignment.Add(1);
                                 }
@@ -163,22 +163,22 @@ namespace PositionMonitor
                             }
                         }
                     }
-                    else if (UGid != null)
+                    else if (UGrid != null)
                     {
-                        int Count = UGid.RowDefinitions.Count;
+                        int Count = UGrid.RowDefinitions.Count;
                         // Cast<Border> throws if any child of the Grid is not a Border, and First
                         // throws if a row has no cell in that column; both end in the catch.
                         for (int i = 2; i < Count; i++)  //因为从第三行开始有数据，第二行是注释，第一行是Header
                         {
                             //左边的效果控件
-                            Border b = UGid.Children.Cast<Border>().First(e => Grid.GetRow(e) == i && Grid.GetColumn(e) == 0);
+                            Border b = UGrid.Children.Cast<Border>().First(e => Grid.GetRow(e) == i && Grid.GetColumn(e) == 0);
                             string name = (b.Child as TextBlock).Text;
                             if (string.IsNullOrEmpty(name))
                                 continue;
                             list_column_order.Add(name);
                             // A row with height 0 counts as hidden; an Auto row reports Value 1
                             // and counts as shown.
-                            if (UGid.RowDefinitions.ElementAt(i).Height.Value > 0)
+                            if (UGrid.RowDefinitions.ElementAt(i).Height.Value > 0)
                                 list_column.Add(true);
                             else
                                 list_column.Add(false);
@@ -190,7 +190,7 @@ namespace PositionMonitor
                             list_column_index.Add(i);
 
                             //右边的效果控件
-                            Viewbox bor = UGid.Children.Cast<Border>().First(e => Grid.GetRow(e) == i && Grid.GetColumn(e) == 1).Child as Viewbox;
+                            Viewbox bor = UGrid.Children.Cast<Border>().First(e => Grid.GetRow(e) == i && Grid.GetColumn(e) == 1).Child as Viewbox;
                             // Bold and alignment come from column 1: its Border holds a Viewbox
                             // whose TextBlock carries the weight, and the Viewbox's own
                             // HorizontalAlignment gives the alignment (Stretch counts as Right).
@@ -336,18 +336,18 @@ namespace PositionMonitor
                         // "1,4,2". Grid tags below are sent unchanged.
                         listIndex.Add(cd.Tag + 1);
                     }
-                    string cidnex_split = string.Join(",", listIndex.ToArray());
-                    pm.ModifyColumnSetting(UDataGrid, cidnex_split);
+                    string cindex_split = string.Join(",", listIndex.ToArray());
+                    pm.ModifyColumnSetting(UDataGrid, cindex_split);
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
                     for (int i = 0; i < myListView.Items.Count; i++)
                     {
                         ColumnData cd = myListView.Items.GetItemAt(i) as ColumnData;
                         listIndex.Add(cd.Tag);
                     }
-                    string cidnex_split = string.Join(",", listIndex.ToArray());
-                    pm.ModifyColumnSetting(UGid, cidnex_split);
+                    string cindex_split = string.Join(",", listIndex.ToArray());
+                    pm.ModifyColumnSetting(UGrid, cindex_split);
                 }
             }
         }
@@ -384,9 +384,9 @@ namespace PositionMonitor
                 {
                     (parent as PositionMonitorView).ModifyColumnSetting(UDataGrid, "");
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
-                    (parent as PositionMonitorView).ModifyColumnSetting(UGid, "");
+                    (parent as PositionMonitorView).ModifyColumnSetting(UGrid, "");
                 }
             }
         }
@@ -433,9 +433,9 @@ namespace PositionMonitor
                 {
                     (parent as PositionMonitorView).ModifyColumnSetting(UDataGrid, "");
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
-                    (parent as PositionMonitorView).ModifyColumnSetting(UGid, "");
+                    (parent as PositionMonitorView).ModifyColumnSetting(UGrid, "");
                 }
             }
         }
@@ -485,9 +485,9 @@ namespace PositionMonitor
                 {
                     (parent as PositionMonitorView).ModifyColumnSetting(UDataGrid, _SelectData, 1);
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
-                    (parent as PositionMonitorView).ModifyColumnSetting(UGid, _SelectData, 1);
+                    (parent as PositionMonitorView).ModifyColumnSetting(UGrid, _SelectData, 1);
                 }
             }
         }
@@ -563,9 +563,9 @@ namespace PositionMonitor
                 {
                     (parent as PositionMonitorView).ModifyColumnSetting(UDataGrid, _SelectData, 2);
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
-                    (parent as PositionMonitorView).ModifyColumnSetting(UGid, _SelectData, 2);
+                    (parent as PositionMonitorView).ModifyColumnSetting(UGrid, _SelectData, 2);
                 }
             }
         }
@@ -601,9 +601,9 @@ namespace PositionMonitor
                 {
                     (parent as PositionMonitorView).ModifyColumnSetting(UDataGrid, _SelectData, 2);
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
-                    (parent as PositionMonitorView).ModifyColumnSetting(UGid, _SelectData, 2);
+                    (parent as PositionMonitorView).ModifyColumnSetting(UGrid, _SelectData, 2);
                 }
             }
         }
@@ -631,9 +631,9 @@ namespace PositionMonitor
                 {
                     (parent as PositionMonitorView).ModifyColumnSetting(UDataGrid, _SelectData, 1);
                 }
-                else if (UGid != null)
+                else if (UGrid != null)
                 {
-                    (parent as PositionMonitorView).ModifyColumnSetting(UGid, _SelectData, 1);
+                    (parent as PositionMonitorView).ModifyColumnSetting(UGrid, _SelectData, 1);
                 }
             }
         }
@@ -787,7 +787,7 @@ namespace PositionMonitor
             }
         }
         private string _AlignmentName;
-        private object _imgSour;
+        private object _imgSource;
         public object AlignmentName
         {
             get
@@ -801,8 +801,8 @@ namespace PositionMonitor
                     case 2: _AlignmentName = "right-text-alignment.png"; break;
                 }
                 // The image is loaded again on every read.
-                _imgSour = Func.GetBitmapImage(this, _AlignmentName, true, true);
-                return _imgSour;
+                _imgSource = Func.GetBitmapImage(this, _AlignmentName, true, true);
+                return _imgSource;
             }
         }
         private string _BoldName = "";
@@ -819,8 +819,8 @@ namespace PositionMonitor
                     _BoldName = "bold-text.png";
                 }
                 // The image is loaded again on every read.
-                _imgSour = Func.GetBitmapImage(this, _BoldName, true, true);
-                return _imgSour;
+                _imgSource = Func.GetBitmapImage(this, _BoldName, true, true);
+                return _imgSource;
             }
         }
         #endregion
