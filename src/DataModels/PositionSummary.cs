@@ -467,11 +467,11 @@ namespace PositionMonitor.DataModels
          set => SetProperty(ref _sumYdShortQty, value);
       }
 
-      private int _sumLognQty;
+      private int _sumLongQty;
       public int SumLongQty
       {
-         get => _sumLognQty;
-         set => SetProperty(ref _sumLognQty, value);
+         get => _sumLongQty;
+         set => SetProperty(ref _sumLongQty, value);
       }
 
       private int _sumShortQty;
