@@ -412,11 +412,8 @@ namespace PositionMonitor.ViewModels
                 }
                 else
                 {
-                    string sPosName = I4Framework.Func.GetResource("PositionMonitor.TotalPos", "Position").ToString();
-                    string sDayName = I4Framework.Func.GetResource("PositionMonitor.TodayPos", "Day").ToString();
-
-                    lstMonth.Add(sPosName);
-                    lstMonth.Add(sDayName);
+                    lstMonth.Add(sPosHeadName);
+                    lstMonth.Add(sTodayHeadName);
                 }
 
                 view.resetColGrid(lstMonth);
@@ -890,14 +887,14 @@ namespace PositionMonitor.ViewModels
         {
             if (greekRow != null)
             {
-                int callOI = 0;
-                int callYdOrg = 0;
+                int netOI = 0;
+                int ydOrgNetQty = 0;
 
                 if (nType == 1)
                 {
                     greekRow.QtyDelta = sumGreeks.D_Delta;
                     // QtyDelta2 is one percent of delta. Example: delta 250 gives 2.5.
-                    greekRow.QtyDelta2 = greekRow.QtyDelta * (decimal)0.01;
+                    greekRow.QtyDelta2 = greekRow.QtyDelta * 0.01m;
                     greekRow.QtyGamma2 = sumGreeks.D_Gamma;
                     greekRow.QtyGamma = sumGreeks.D_1PctGamma;
                     greekRow.QtyVega = sumGreeks.D_Vega;
@@ -917,7 +914,7 @@ namespace PositionMonitor.ViewModels
                         // Net OI is call OI minus put OI, counting only the sides that are
                         // available. Example: call 40 and put 15 give a net of 25; if put is
                         // unavailable, the net is just 40.
-                        callOI = callOI + sumGreeks.D_CallOI;
+                        netOI = netOI + sumGreeks.D_CallOI;
                         greekRow.CallOI = sumGreeks.D_CallOI.ToString();
                     }
                     else
@@ -927,7 +924,7 @@ namespace PositionMonitor.ViewModels
 
                     if (sumGreeks.D_PutOI != int.MinValue)
                     {
-                        callOI = callOI - sumGreeks.D_PutOI;
+                        netOI = netOI - sumGreeks.D_PutOI;
                         greekRow.PutOI = sumGreeks.D_PutOI.ToString();
                     }
                     else
@@ -935,7 +932,7 @@ namespace PositionMonitor.ViewModels
                         greekRow.PutOI = "-";
                     }
 
-                    greekRow.NetOI = callOI.ToString();
+                    greekRow.NetOI = netOI.ToString();
 
 
 
@@ -945,15 +942,15 @@ namespace PositionMonitor.ViewModels
                     // give 14.
                     if (sumGreeks.D_YdOrgLongOI != int.MinValue)
                     {
-                        callYdOrg += System.Math.Abs(sumGreeks.D_YdOrgLongOI);
+                        ydOrgNetQty += System.Math.Abs(sumGreeks.D_YdOrgLongOI);
                     }
 
                     if (sumGreeks.D_YdOrgShortOI != int.MinValue)
                     {
-                        callYdOrg += System.Math.Abs(sumGreeks.D_YdOrgShortOI);
+                        ydOrgNetQty += System.Math.Abs(sumGreeks.D_YdOrgShortOI);
                     }
 
-                    greekRow.YdOrgNetQty = callYdOrg.ToString();
+                    greekRow.YdOrgNetQty = ydOrgNetQty.ToString();
 
 
                     greekRow.PNL = sumGreeks.TotalPnLString;
@@ -986,7 +983,7 @@ namespace PositionMonitor.ViewModels
                 else if (nType == 2)
                 {
                     greekRow.QtyDelta = sumGreeks.D_TdDelta;
-                    greekRow.QtyDelta2 = greekRow.QtyDelta * (decimal)0.01;
+                    greekRow.QtyDelta2 = greekRow.QtyDelta * 0.01m;
                     greekRow.QtyGamma2 = sumGreeks.D_TdGamma;
                     greekRow.QtyGamma = sumGreeks.D_1PctTdGamma;
                     greekRow.QtyVega = sumGreeks.D_TdVega;
@@ -1029,7 +1026,7 @@ namespace PositionMonitor.ViewModels
                 else if (nType == 3)
                 {
                     greekRow.QtyDelta = sumGreeks.D_YdOrgDelta;
-                    greekRow.QtyDelta2 = greekRow.QtyDelta * (decimal)0.01;
+                    greekRow.QtyDelta2 = greekRow.QtyDelta * 0.01m;
                     greekRow.QtyGamma2 = sumGreeks.D_YdOrgGamma;
                     greekRow.QtyGamma = sumGreeks.D_1PctYdOrgGamma;
                     greekRow.QtyVega = sumGreeks.D_YdOrgVega;
@@ -1039,7 +1036,7 @@ namespace PositionMonitor.ViewModels
 
                     if (sumGreeks.D_YdOrgCallOI != int.MinValue)
                     {
-                        callOI = callOI + sumGreeks.D_YdOrgCallOI;
+                        netOI = netOI + sumGreeks.D_YdOrgCallOI;
                         greekRow.CallOI = sumGreeks.D_YdOrgCallOI.ToString();
                     }
                     else
@@ -1049,7 +1046,7 @@ namespace PositionMonitor.ViewModels
 
                     if (sumGreeks.D_YdOrgPutOI != int.MinValue)
                     {
-                        callOI = callOI - sumGreeks.D_YdOrgPutOI;
+                        netOI = netOI - sumGreeks.D_YdOrgPutOI;
                         greekRow.PutOI = sumGreeks.D_YdOrgPutOI.ToString();
                     }
                     else
@@ -1057,7 +1054,7 @@ namespace PositionMonitor.ViewModels
                         greekRow.PutOI = "-";
                     }
 
-                    greekRow.NetOI = callOI.ToString();
+                    greekRow.NetOI = netOI.ToString();
 
                     greekRow.RightQty = sumGreeks.D_YdOrgLongOI;
                     greekRow.TotalQty = sumGreeks.D_YdOrgLongOI + sumGreeks.D_YdOrgShortOI;
@@ -1066,15 +1063,15 @@ namespace PositionMonitor.ViewModels
 
                     if (sumGreeks.D_YdOrgLongOI != int.MinValue)
                     {
-                        callYdOrg += System.Math.Abs(sumGreeks.D_YdOrgLongOI);
+                        ydOrgNetQty += System.Math.Abs(sumGreeks.D_YdOrgLongOI);
                     }
 
                     if (sumGreeks.D_YdOrgShortOI != int.MinValue)
                     {
-                        callYdOrg += System.Math.Abs(sumGreeks.D_YdOrgShortOI);
+                        ydOrgNetQty += System.Math.Abs(sumGreeks.D_YdOrgShortOI);
                     }
 
-                    greekRow.YdOrgNetQty = callYdOrg.ToString();
+                    greekRow.YdOrgNetQty = ydOrgNetQty.ToString();
 
                     greekRow.PosFillRatio = "-";
 
