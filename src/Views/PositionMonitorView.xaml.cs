@@ -1001,151 +1001,151 @@ namespace PositionMonitor.Views
                     }
                 }
 
-                Binding widthBinding = new Binding();
-                int nOrigialIndex = idx;
+                Binding valueBinding = new Binding();
+                int nOriginalIndex = idx;
                 // When a saved order exists, entry idx gives the declaration number shown on this
                 // row. Subtracting one turns it into the binding case. Example: with no saved
                 // order, row 2 gives case 1, which is Delta. Row 2 with an entry of 5 gives case
                 // 4, which is Gamma.
                 if (list_col.Count > idx)
                 {
-                    nOrigialIndex = int.Parse(list_col[idx]);
+                    nOriginalIndex = int.Parse(list_col[idx]);
                 }
-                nOrigialIndex--;
+                nOriginalIndex--;
 
-                switch (nOrigialIndex)
+                switch (nOriginalIndex)
                 {
                     case 1:
-                        widthBinding.Path = new PropertyPath("QtyDelta");//"Δ");//Delta
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyDelta");//"Δ");//Delta
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 2:
-                        widthBinding.Path = new PropertyPath("QtyDelta2");//"Δ2");
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyDelta2");//"Δ2");
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 3:
-                        widthBinding.Path = new PropertyPath("QtyGamma2");//"Γ2");
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyGamma2");//"Γ2");
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 4:
-                        widthBinding.Path = new PropertyPath("QtyGamma");//"Γ");
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyGamma");//"Γ");
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 5:
-                        widthBinding.Path = new PropertyPath("QtyTheta"); //"Θ");
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyTheta"); //"Θ");
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 6:
-                        widthBinding.Path = new PropertyPath("QtyVega");//"V");
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyVega");//"V");
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 7:
-                        widthBinding.Path = new PropertyPath("QtyRho");
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyRho");
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 8:
-                        widthBinding.Path = new PropertyPath("QtyCharm");//--GreekCol.CHARM
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyCharm");//--GreekCol.CHARM
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 9:
-                        widthBinding.Path = new PropertyPath("QtyVanna");//--GreekCol.VANNA
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyVanna");//--GreekCol.VANNA
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 10:
-                        widthBinding.Path = new PropertyPath("QtyVomma");//--GreekCol.VOMMA
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyVomma");//--GreekCol.VOMMA
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 11:
-                        widthBinding.Path = new PropertyPath("QtySpeed");//--GreekCol.SPEED
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtySpeed");//--GreekCol.SPEED
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 12:
-                        widthBinding.Path = new PropertyPath("QtyZomma");//--GreekCol.ZOMMA
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyZomma");//--GreekCol.ZOMMA
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 13:
-                        widthBinding.Path = new PropertyPath("CallOI");
+                        valueBinding.Path = new PropertyPath("CallOI");
                         break;
                     case 14:
-                        widthBinding.Path = new PropertyPath("PutOI");
+                        valueBinding.Path = new PropertyPath("PutOI");
                         break;
                     case 15:
-                        widthBinding.Path = new PropertyPath("NetOI");
+                        valueBinding.Path = new PropertyPath("NetOI");
                         break;
                     case 16:
-                        widthBinding.Path = new PropertyPath("TodayNetQty");//"今淨部位"==今成交部位
+                        valueBinding.Path = new PropertyPath("TodayNetQty");//"今淨部位"==今成交部位
                         break;
                     case 17:
-                        widthBinding.Path = new PropertyPath("TodayFillQty");//"今成交部位"
+                        valueBinding.Path = new PropertyPath("TodayFillQty");//"今成交部位"
                         break;
                     case 18:
-                        widthBinding.Path = new PropertyPath("QtyTimeValue");//"TimeValue";
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("QtyTimeValue");//"TimeValue";
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     case 19:
-                        widthBinding.Path = new PropertyPath("PNL");//"PNL";//timeval * qty * pointvalue = pnl
+                        valueBinding.Path = new PropertyPath("PNL");//"PNL";//timeval * qty * pointvalue = pnl
                         break;
                     case 20:
-                        widthBinding.Path = new PropertyPath("TheoPNL");//"今平倉損益";//timeval * qty * pointvalue = pnl
+                        valueBinding.Path = new PropertyPath("TheoPNL");//"今平倉損益";//timeval * qty * pointvalue = pnl
                         break;
                     case 21:
-                        widthBinding.Path = new PropertyPath("RightQty");//"行權";
+                        valueBinding.Path = new PropertyPath("RightQty");//"行權";
                         break;
                     case 22:
-                        widthBinding.Path = new PropertyPath("YdOrgNetQty");//"昨日留倉"
+                        valueBinding.Path = new PropertyPath("YdOrgNetQty");//"昨日留倉"
                         break;
                     case 23:
-                        widthBinding.Path = new PropertyPath("TotalQty");//"留倉位";
+                        valueBinding.Path = new PropertyPath("TotalQty");//"留倉位";
                         break;
                     case 24:
-                        widthBinding.Path = new PropertyPath("OpenQtyString");//"開留/留倉";
+                        valueBinding.Path = new PropertyPath("OpenQtyString");//"開留/留倉";
                         break;
                     case 25:
-                        widthBinding.Path = new PropertyPath("PosFillRatio");//"成交率";
+                        valueBinding.Path = new PropertyPath("PosFillRatio");//"成交率";
                         break;
                     case 26:
-                        widthBinding.Path = new PropertyPath("OrderNumbers");//"送單數";
+                        valueBinding.Path = new PropertyPath("OrderNumbers");//"送單數";
                         break;
                     case 27:
-                        widthBinding.Path = new PropertyPath("DealNumbers");//"成交數";
+                        valueBinding.Path = new PropertyPath("DealNumbers");//"成交數";
                         break;
                     case 28:
-                        widthBinding.Path = new PropertyPath("DeleteNumbers");//"刪單數";
+                        valueBinding.Path = new PropertyPath("DeleteNumbers");//"刪單數";
                         break;
                     case 29:
-                        widthBinding.Path = new PropertyPath("CallPosString");//"買賣權部位";
+                        valueBinding.Path = new PropertyPath("CallPosString");//"買賣權部位";
                         break;
                     case 30:
-                        widthBinding.Path = new PropertyPath("PutPosString");//"買賣權部位";
+                        valueBinding.Path = new PropertyPath("PutPosString");//"買賣權部位";
                         break;
                     case 31:
-                        widthBinding.Path = new PropertyPath("TotalPosString");//"買賣權部位";
+                        valueBinding.Path = new PropertyPath("TotalPosString");//"買賣權部位";
                         break;
                     case 32:
-                        widthBinding.Path = new PropertyPath("EstCommissionString"); //"預估手續費";
-                        widthBinding.Converter = new NumToStringConverter();
-                        widthBinding.ConverterParameter = "1";
+                        valueBinding.Path = new PropertyPath("EstCommissionString"); //"預估手續費";
+                        valueBinding.Converter = new NumToStringConverter();
+                        valueBinding.ConverterParameter = "1";
                         break;
                     // An index that matches no case leaves the binding with no path, so the cell
                     // shows the summary object itself.
                     default: break;
                 }
-                widthBinding.Source = data;
-                widthBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-                BindingOperations.SetBinding(temp, TextBlock.TextProperty, widthBinding);
+                valueBinding.Source = data;
+                valueBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+                BindingOperations.SetBinding(temp, TextBlock.TextProperty, valueBinding);
 
                 // data can be null when the section has no summary, and the cell then stays empty.
                 temp.DataContext = data;
@@ -1244,15 +1244,15 @@ namespace PositionMonitor.Views
                 {
                     if (item is DataGridTextColumn)
                     {
-                        DataGridTextColumn colum = item as DataGridTextColumn;
-                        list_col.Add(colum.Visibility == Visibility.Visible ? 1 : 0);
-                        col_order[colum.DisplayIndex + 1] = nIndex;
+                        DataGridTextColumn column = item as DataGridTextColumn;
+                        list_col.Add(column.Visibility == Visibility.Visible ? 1 : 0);
+                        col_order[column.DisplayIndex + 1] = nIndex;
                     }
                     else if (item is DataGridTemplateColumn)
                     {
-                        DataGridTemplateColumn colum = item as DataGridTemplateColumn;
-                        list_col.Add(colum.Visibility == Visibility.Visible ? 1 : 0);
-                        col_order[colum.DisplayIndex + 1] = nIndex;
+                        DataGridTemplateColumn column = item as DataGridTemplateColumn;
+                        list_col.Add(column.Visibility == Visibility.Visible ? 1 : 0);
+                        col_order[column.DisplayIndex + 1] = nIndex;
                     }
                     nIndex++;
                 }
@@ -1472,8 +1472,6 @@ namespace PositionMonitor.Views
                     }
                     foreach(var row in from_to)
                     {
-                        TextBlock block = (TextBlock)(row.Value.Child);
-                        string key = block.Text;
                         Grid.SetRow(row.Value, row.Key);
                     }
                 }
@@ -1904,9 +1902,6 @@ namespace PositionMonitor.Views
                 }
                 else
                 {
-                    List<int> list_bold = new List<int>();
-                    List<int> list_align = new List<int>();
-
                     List<Border> children = datagrid.Children.Cast<Border>().ToList();
                     foreach (var border in children)
                     {
@@ -1976,14 +1971,6 @@ namespace PositionMonitor.Views
                                     {
                                         def.Height = new GridLength(0);
                                     }
-
-                                    if (item.Bold)
-                                        list_bold.Add(1);
-                                    else
-                                        list_bold.Add(0);
-
-
-                                    list_align.Add(item.Alignment);
 
                                     break;
                                 }
