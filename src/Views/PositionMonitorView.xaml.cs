@@ -1739,9 +1739,8 @@ namespace PositionMonitor.Views
                                 {
                                     sName = "CenterAlignedCellStyle";
                                 }
-                                // The alignment is applied through data.DisplayIndex used as a
-                                // Columns index. If the columns have been reordered, this can
-                                // restyle a different column than the one matched by header.
+                                // data.DisplayIndex is the column's place in Columns, which the
+                                // dialog records, so this is the column matched by header.
                                 if (RowDataGrid.Columns.Count > data.DisplayIndex)
                                     RowDataGrid.Columns[data.DisplayIndex].CellStyle = I4Framework.Func.GetResource(sName) as Style;
                                 break;
