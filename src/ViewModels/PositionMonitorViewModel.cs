@@ -564,27 +564,9 @@ namespace PositionMonitor.ViewModels
                                 greeks.D_BuyFill += monthGreeks.Value.D_BuyFill;
                                 greeks.D_SellFill += monthGreeks.Value.D_SellFill;
 
-                                // int.MinValue marks call OI as unavailable. Two available values
-                                // are added; if only the incoming one is available it replaces the
-                                // marker; if the incoming one is unavailable the sum is left
-                                // unchanged. Example: accounts with 3, MinValue and 5 give 8.
-                                if (greeks.D_CallOI != int.MinValue && monthGreeks.Value.D_CallOI != int.MinValue)
-                                {
-                                    greeks.D_CallOI += monthGreeks.Value.D_CallOI;
-                                }
-                                else if (monthGreeks.Value.D_CallOI != int.MinValue)
-                                {
-                                    greeks.D_CallOI = monthGreeks.Value.D_CallOI;
-                                }
+                                greeks.D_CallOI = AddAvailable(greeks.D_CallOI, monthGreeks.Value.D_CallOI);
 
-                                if (greeks.D_PutOI != int.MinValue && monthGreeks.Value.D_PutOI != int.MinValue)
-                                {
-                                    greeks.D_PutOI += monthGreeks.Value.D_PutOI;
-                                }
-                                else if (monthGreeks.Value.D_PutOI != int.MinValue)
-                                {
-                                    greeks.D_PutOI = monthGreeks.Value.D_PutOI;
-                                }
+                                greeks.D_PutOI = AddAvailable(greeks.D_PutOI, monthGreeks.Value.D_PutOI);
 
                                 greeks.TotalPnL += monthGreeks.Value.TotalPnL;
                                 // The display string is rebuilt after each addition because it is
@@ -636,45 +618,17 @@ namespace PositionMonitor.ViewModels
                                 greeks.D_YdOrgRho += monthGreeks.Value.D_YdOrgRho;
                                 greeks.YdOrgTimeValue += monthGreeks.Value.YdOrgTimeValue;
 
-                                if (greeks.D_YdOrgCallOI != int.MinValue && monthGreeks.Value.D_YdOrgCallOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgCallOI += monthGreeks.Value.D_YdOrgCallOI;
-                                }
-                                else if (monthGreeks.Value.D_YdOrgCallOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgCallOI = monthGreeks.Value.D_YdOrgCallOI;
-                                }
+                                greeks.D_YdOrgCallOI = AddAvailable(greeks.D_YdOrgCallOI, monthGreeks.Value.D_YdOrgCallOI);
 
-                                if (greeks.D_YdOrgPutOI != int.MinValue && monthGreeks.Value.D_YdOrgPutOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgPutOI += monthGreeks.Value.D_YdOrgPutOI;
-                                }
-                                else if (monthGreeks.Value.D_YdOrgPutOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgPutOI = monthGreeks.Value.D_YdOrgPutOI;
-                                }
+                                greeks.D_YdOrgPutOI = AddAvailable(greeks.D_YdOrgPutOI, monthGreeks.Value.D_YdOrgPutOI);
 
                                 greeks.YdOrgPnL += monthGreeks.Value.YdOrgPnL;
                                 greeks.YdOrgPnLString = DecimalToDisplay(greeks.YdOrgPnL);
                                 greeks.YdOrgTheoPnL += monthGreeks.Value.YdOrgTheoPnL;
                                 greeks.YdOrgTheoPnLString = DecimalToDisplay(greeks.YdOrgTheoPnL);
-                                if (greeks.D_YdOrgLongOI != int.MinValue && monthGreeks.Value.D_YdOrgLongOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgLongOI += monthGreeks.Value.D_YdOrgLongOI;
-                                }
-                                else if (monthGreeks.Value.D_YdOrgLongOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgLongOI = monthGreeks.Value.D_YdOrgLongOI;
-                                }
+                                greeks.D_YdOrgLongOI = AddAvailable(greeks.D_YdOrgLongOI, monthGreeks.Value.D_YdOrgLongOI);
 
-                                if (greeks.D_YdOrgShortOI != int.MinValue && monthGreeks.Value.D_YdOrgShortOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgShortOI += monthGreeks.Value.D_YdOrgShortOI;
-                                }
-                                else if (monthGreeks.Value.D_YdOrgShortOI != int.MinValue)
-                                {
-                                    greeks.D_YdOrgShortOI = monthGreeks.Value.D_YdOrgShortOI;
-                                }
+                                greeks.D_YdOrgShortOI = AddAvailable(greeks.D_YdOrgShortOI, monthGreeks.Value.D_YdOrgShortOI);
                             }
                         }
                     }
@@ -777,6 +731,20 @@ namespace PositionMonitor.ViewModels
                 }
             }
 
+        }
+
+        /// <summary>
+        /// int.MinValue marks a figure as unavailable. Two available values are added; if only the
+        /// incoming one is available it replaces the marker; if the incoming one is unavailable the
+        /// sum is left unchanged. Example: accounts with 3, MinValue and 5 give 8.
+        /// </summary>
+        private static int AddAvailable(int sum, int value)
+        {
+            if (value == int.MinValue)
+            {
+                return sum;
+            }
+            return sum == int.MinValue ? value : sum + value;
         }
 
         /// <summary>
